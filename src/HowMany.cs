@@ -148,7 +148,7 @@ public class HowMany : SceneBase {
       });
 
       for (int i = 0; i < listCircles.Count; i++){
-        listCircles[i].AddComponent<Blink>().blink();
+        listCircles[i].AddComponent<Blink>().blink(1);
         listCircles[i].GetComponent<Image>().color = new Color(1, 1, 1, 1);
         List<string> sons = new List<string> { "num" + (i + 1)};
         ClipSonArray.create(sons);
