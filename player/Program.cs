@@ -43,9 +43,12 @@ public static class Player
                 Vector2 from = Camera.allCameras[0].WorldToScreenPoint(target.transform.position);
                 Vector2 to = a[0] == "tap" ? from : new Vector2(number(2), number(3));
                 Input.pressed = true;
-                for (int k = 0; k <= (a[0] == "tap" ? 0 : 6); k++)
+                Input.mousePosition = from;
+                Engine.Frame();
+                // The drag begins past Unity's 10-pixel threshold, then the pointer goes on to the point.
+                for (int k = 0; k <= (a[0] == "tap" ? -1 : 6); k++)
                 {
-                    Input.mousePosition = from + (to - from) * (k / 6f);
+                    Input.mousePosition = k == 0 ? from + (to - from) * (11 / Math.Max(11, (to - from).magnitude)) : from + (to - from) * (k / 6f);
                     Engine.Frame();
                 }
                 Input.pressed = false;

@@ -14,6 +14,10 @@ public static partial class Scenes
         SceneManager.scenes["main"] = main;
         SceneManager.scenes["games"] = games;
         SceneManager.scenes["infos"] = infos;
+        SceneManager.scenes["puzzle"] = puzzle;
+        SceneManager.scenes["findme"] = findme;
+        SceneManager.scenes["howmany"] = howmany;
+        SceneManager.scenes["intruders"] = intruders;
         Resources.prefabs["gameButton"] = gameButton;
         Resources.prefabs["parentalGate"] = parentalGate;
         Resources.prefabs["Pouf"] = () => new GameObject("Pouf").AddComponent<ParticleSystem>().gameObject;
@@ -96,7 +100,9 @@ public static partial class Scenes
     {
         Transform menu = node(canvas("games"), "menu").transform;
         node(node(menu, "scroll", 0, 60).AddComponent<ScrollSnapRect>().transform, "content").AddComponent<GameMenu>();
-        image(node(menu, "iconselection", 0, -330).transform, "icon", 0, 0, 30, 30);
+        GameObject icons = node(menu, "iconselection", 0, -330);
+        icons.AddComponent<HorizontalLayoutGroup>().spacing = 20;
+        image(icons.transform, "icon", 0, 0, 30, 30);
         foreach (string bt in new[] { "btAchat", "btAchat_export" })
             text(image(menu, bt, -650, -420, 400, 120).transform, "label", 0, 0, 380, 100);
         image(menu, "infos", 860, -440, 120, 120);
@@ -130,7 +136,7 @@ public static partial class Scenes
         root.gameObject.AddComponent<PGate>();
         ((RectTransform)root).sizeDelta = new Vector2(1920, 1080);
         image(root, "fond");
-        Transform operation = node(root, "operation", 0, -1080).transform;
+        Transform operation = node(root, "operation", 500, -1080).transform;
         text(operation, "txtOpperation", 0, 380, 800, 100);
         image(operation, "imageCalculette", 0, 0, 600, 700);
         for (int i = 0; i < 10; i++)

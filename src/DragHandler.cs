@@ -53,14 +53,14 @@ public class DragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 
 		//On passe aux calculs.
 		//algorithme restreint au rectangle
-		if (mousePosition.y+startVec.x <rect.yMin)
-			mousePosition.y = rect.yMin-startVec.x;
-		if (mousePosition.y+startVec.x >rect.yMax)
-			mousePosition.y = rect.yMax-startVec.x;
-		if (mousePosition.x+startVec.y >rect.xMax)
-			mousePosition.x = rect.xMax-startVec.y;
-		if (mousePosition.x+startVec.y <rect.xMin)                       
-			mousePosition.x = rect.xMin-startVec.y;                                        
+		if (mousePosition.y+startVec.y <rect.yMin)
+			mousePosition.y = rect.yMin-startVec.y;
+		if (mousePosition.y+startVec.y >rect.yMax)
+			mousePosition.y = rect.yMax-startVec.y;
+		if (mousePosition.x+startVec.x >rect.xMax)
+			mousePosition.x = rect.xMax-startVec.x;
+		if (mousePosition.x+startVec.x <rect.xMin)                       
+			mousePosition.x = rect.xMin-startVec.x;                                        
 		
 
 

@@ -61,7 +61,7 @@ public class FindMe : SceneBase {
     }
 
     initQuestion();
-    PinchToZoom pinch = this.transform.Find("mask").GetChild(0).Find("puzzlefull").GetComponent<PinchToZoom>();
+    PinchToZoom pinch = puzzlefull.GetComponent<PinchToZoom>();
     pinch.onClick = clickBackground;
   }
 

@@ -72,6 +72,23 @@ namespace UnityEngine.UI
     }
 
     public class GraphicRaycaster : Behaviour { }
+
+    /// <summary>Lays the active children out in a centred row, spacing apart.</summary>
+    public class HorizontalLayoutGroup : MonoBehaviour
+    {
+        public float spacing;
+
+        void Update()
+        {
+            List<RectTransform> row = transform.children.Where(c => c.gameObject.activeSelf).Cast<RectTransform>().ToList();
+            float x = -(row.Sum(c => c.sizeDelta.x) + spacing * (row.Count - 1)) / 2;
+            foreach (RectTransform c in row)
+            {
+                c.localPosition = new Vector3(x + c.sizeDelta.x / 2, c.localPosition.y, c.localPosition.z);
+                x += c.sizeDelta.x + spacing;
+            }
+        }
+    }
 }
 
 namespace UnityEngine.EventSystems
