@@ -207,11 +207,6 @@ public class ClipSon : BGBehaviour
             else
                 this.kill();
         }
-        else
-        {
-            if (inited && !soundinited)
-                this.kill(false);
-        }
     }
 
     public static string randomSound(string[] soundsArray)
