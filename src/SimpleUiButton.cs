@@ -16,7 +16,6 @@ public class SimpleUiButton : MonoBehaviour, IPointerClickHandler, IPointerDownH
     public static SimpleUiButton CreateComponent(GameObject whereGO, object _info, Selectable.Transition transition)
     {
         SimpleUiButton retVal = whereGO.GetComponent<SimpleUiButton>();
-        //will not add script if we are pressing it
         if (retVal == null)
             retVal = whereGO.AddComponent<SimpleUiButton>();
         if (whereGO.GetComponent<Button>() == null)

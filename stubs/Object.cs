@@ -15,8 +15,7 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        string _name;
-        public virtual string name { get => _name; set => _name = value; }
+        public virtual string name { get; set; }
 
         public static bool operator ==(Object a, Object b) => a is null || a.destroyed ? b is null || b.destroyed : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
