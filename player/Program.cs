@@ -86,7 +86,7 @@ public static class Player
         return t.parent == null ? step : path(t.parent) + "/" + step;
     }
 
-    static GameObject find(string name)
+    internal static GameObject find(string name)
     {
         List<GameObject> found = Engine.All().Where(g => g.activeInHierarchy && ("/" + path(g.transform)).EndsWith("/" + name)).ToList();
         if (found.Count == 1)

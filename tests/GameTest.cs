@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -39,10 +38,8 @@ public abstract class GameTest : IDisposable
         return Output.Substring(start);
     }
 
-    protected static GameObject Find(string path) =>
-        Engine.All().Single(g => g.activeInHierarchy && ("/" + PathOf(g.transform)).EndsWith("/" + path));
-
-    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    /// <summary>The one active object the player's commands would reach by that name; else null.</summary>
+    protected static GameObject Find(string path) => Player.find(path);
 
     /// <summary>Writes a silent 8 kHz mono 8-bit sound of that length under Resources/sounds.</summary>
     protected static void Wav(string name, float seconds)

@@ -79,7 +79,7 @@ public class GameTests : GameTest
             Assert.Equal("pictos_" + names[i], Find($"cell{i}/picto").GetComponent<Image>().sprite.name);
             Assert.True(Find("mask").transform.parent.Find("Pouf(Clone)"));
             Assert.Contains("bravo", Run("wait 0.6"));
-            Assert.Throws<System.InvalidOperationException>(() => Find(names[i]));
+            Assert.False(Find(names[i]));
             if (i == 0)
                 Assert.Contains("bad1", Run("tap puzzlefull"));
         }

@@ -31,7 +31,7 @@ public class GateTests : GameTest
         Run("tap bt_play", "wait 1.5");
         Assert.Equal("Acheter le jeu complet", Find("btAchat/label").GetComponent<Text>().text);
         Assert.Equal("bt_achat", Find("btAchat").GetComponent<Image>().sprite.name);
-        Assert.Throws<System.InvalidOperationException>(() => Find("btAchat_export"));
+        Assert.False(Find("btAchat_export"));
         Assert.Contains("OpenURL https://store.example.com/fr/game", Answer("btAchat"));
     }
 
@@ -51,7 +51,7 @@ public class GateTests : GameTest
     {
         Run("tap lang_en", "tap bt_play", "wait 1.5");
         Assert.Contains("lang en", Output);
-        Assert.Throws<System.InvalidOperationException>(() => Find("btAchat"));
+        Assert.False(Find("btAchat"));
         Text label = Find("btAchat_export/label").GetComponent<Text>();
         Assert.Equal("The full game", label.text);
         Assert.Equal("#65800EFF", label.color.ToString());
@@ -67,7 +67,7 @@ public class GateTests : GameTest
         Assert.Contains("OpenURL https://studio.example.org/fr\n", Answer("credit_studio").Replace("\r", ""));
         Assert.Contains("OpenURL https://music.example.net/fr/android", Answer("credit_music"));
         Run("tap lang_en", "tap infos/Back", "wait 1.5", "tap infos", "wait 1.5");
-        Assert.Throws<System.InvalidOperationException>(() => Find("fr_only"));
+        Assert.False(Find("fr_only"));
     }
 
     [Fact]

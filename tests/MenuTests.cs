@@ -20,7 +20,7 @@ public class MenuTests : GameTest
         Assert.True(Find("home"));
         Run("wait 0.5");
         Assert.True(Find("games/menu"));
-        Assert.Throws<System.InvalidOperationException>(() => Find("home"));
+        Assert.False(Find("home"));
     }
 
     [Fact]
