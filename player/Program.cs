@@ -10,12 +10,23 @@ using UnityEngine.UI;
 
 public static class Player
 {
+    const string usage = "commands: tap NAME, drag NAME X Y, pinch FACTOR, wait SECONDS, tree";
+
     public static void Main()
     {
         Start();
         string line;
         while ((line = Console.ReadLine()) != null)
-            Run(line);
+        {
+            try
+            {
+                Run(line);
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+            {
+                Console.WriteLine(usage);
+            }
+        }
     }
 
     public static void Start()
@@ -41,15 +52,20 @@ public static class Player
                 if (!target)
                     break;
                 Vector2 from = Camera.allCameras[0].WorldToScreenPoint(target.transform.position);
-                Vector2 to = a[0] == "tap" ? from : new Vector2(number(2), number(3));
                 Input.pressed = true;
                 Input.mousePosition = from;
                 Engine.Frame();
-                // The drag begins past Unity's 10-pixel threshold, then the pointer goes on to the point.
-                for (int k = 0; k <= (a[0] == "tap" ? -1 : 6); k++)
+                if (a[0] == "drag")
                 {
-                    Input.mousePosition = k == 0 ? from + (to - from) * (11 / Math.Max(11, (to - from).magnitude)) : from + (to - from) * (k / 6f);
+                    Vector2 to = new Vector2(number(2), number(3));
+                    // The drag begins past Unity's 10-pixel threshold, then the pointer goes on to the point.
+                    Input.mousePosition = from + (to - from) * (11 / Math.Max(11, (to - from).magnitude));
                     Engine.Frame();
+                    for (int k = 1; k <= 6; k++)
+                    {
+                        Input.mousePosition = from + (to - from) * (k / 6f);
+                        Engine.Frame();
+                    }
                 }
                 Input.pressed = false;
                 Engine.Frame();
@@ -73,7 +89,7 @@ public static class Player
                     Console.WriteLine(describe(g));
                 break;
             default:
-                Console.WriteLine("unknown command: " + line + " (tap NAME, drag NAME X Y, pinch FACTOR, wait SECONDS, tree)");
+                Console.WriteLine(usage);
                 break;
         }
     }
