@@ -218,11 +218,10 @@ namespace UnityEngine
 
         void move(int index)
         {
-            List<Transform> list = _parent != null ? _parent.children : null;
-            if (list == null)
+            if (_parent == null)
                 return;
-            list.Remove(this);
-            list.Insert(index < 0 ? list.Count : index, this);
+            _parent.children.Remove(this);
+            _parent.children.Insert(index < 0 ? _parent.children.Count : index, this);
         }
     }
 
@@ -256,7 +255,7 @@ namespace UnityEngine
         static IEnumerable<GameObject> tree(Transform t) => new[] { t.gameObject }.Concat(t.children.ToList().SelectMany(tree));
         internal static IEnumerable<Component> Live() => All().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToList());
 
-        internal static bool Call(object target, string name, object arg = null)
+        internal static void Call(object target, string name, object arg = null)
         {
             if (!methods.TryGetValue((target.GetType(), name), out MethodInfo m))
             {
@@ -266,7 +265,7 @@ namespace UnityEngine
                 methods[(target.GetType(), name)] = m;
             }
             if (m == null)
-                return false;
+                return;
             ParameterInfo[] ps = m.GetParameters();
             try
             {
@@ -276,7 +275,6 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException);
             }
-            return true;
         }
 
         /// <summary>Builds objects with Awake held back until the whole tree stands, as a scene or prefab loads.</summary>

@@ -177,7 +177,7 @@ namespace UnityEngine
             {
                 Action a = pending;
                 pending = null;
-                a?.Invoke();
+                a();
             }
         }
     }
