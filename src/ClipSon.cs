@@ -207,6 +207,11 @@ public class ClipSon : BGBehaviour
             else
                 this.kill();
         }
+        else
+        {
+            if (inited && !soundinited)
+                this.kill(false);
+        }
     }
 
     public static string randomSound(string[] soundsArray)

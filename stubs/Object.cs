@@ -342,7 +342,7 @@ namespace UnityEngine
 
         static bool idle = true;
 
-        /// <summary>One frame of 1/30 s: pending scene, Start, Update, coroutines, Invoke, end of frame, Destroy.</summary>
+        /// <summary>One frame of 1/30 s: pending scene, Start, Update, coroutines, Invoke, Destroy, end of frame, Destroy.</summary>
         internal static void Frame()
         {
             frame++;
@@ -365,17 +365,24 @@ namespace UnityEngine
                 if (r.owner)
                     Call(r.owner, r.method);
             }
+            KillDoomed();
             endPhase = true;
             foreach (Routine r in routines.Where(r => r.endOfFrame && r.frame <= frame).ToList())
                 Step(r);
             endPhase = false;
+            KillDoomed();
+            idle = true;
+        }
+
+        /// <summary>Destroys what Destroy marked: after the updates, before rendering and the end of frame, as Unity does.</summary>
+        static void KillDoomed()
+        {
             while (doomed.Count > 0)
             {
                 Object o = doomed[0];
                 doomed.RemoveAt(0);
                 Kill(o);
             }
-            idle = true;
         }
 
         internal static void Kill(Object o)
