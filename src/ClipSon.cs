@@ -42,7 +42,8 @@ public class ClipSon : BGBehaviour
         if (isMute)
         {
             // Shared by every clip; the previous level is kept so unmuting restores it.
-            ClipSon.oldGlobalVolume = ClipSon.globalVolume;
+            if (ClipSon.globalVolume != 0)
+                ClipSon.oldGlobalVolume = ClipSon.globalVolume;
             ClipSon.globalVolume = 0;
         }
         else
@@ -216,8 +217,8 @@ public class ClipSon : BGBehaviour
 
     public static string randomSound(string[] soundsArray)
     {
-        float len = (float)(soundsArray.Length);
-        int no = (int)(UnityEngine.Random.Range(0, len));
+        int len = soundsArray.Length;
+        int no = UnityEngine.Random.Range(0, len);
         return soundsArray[no];
     }
 }

@@ -38,7 +38,8 @@ public class GameMenu : SceneBase
             ColorUtility.TryParseHtmlString(gameData["colors"]["light"].str, out GameData.colorLight);
             ColorUtility.TryParseHtmlString(gameData["colors"]["normal"].str, out GameData.colorNormal);
             ColorUtility.TryParseHtmlString(gameData["colors"]["dark"].str, out GameData.colorDark);
-            ColorUtility.TryParseHtmlString(gameData["colors"]["menu"].str, out GameData.colorMenu);
+            if (gameData["colors"]["menu"])
+                ColorUtility.TryParseHtmlString(gameData["colors"]["menu"].str, out GameData.colorMenu);
         }
 
 

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -59,6 +60,23 @@ public class MenuTests : GameTest
         Run("tap bt_play", "wait 6", "tap infos", "wait 1.5", "tap infos/Back", "wait 1.5");
         Assert.Equal(-360, Content.localPosition.x, 1);
         Assert.Equal("#A2C617FF", Icon(1).ToString());
+    }
+
+    [Fact]
+    public void MenuWithoutAMenuColourStillWiresItsButtons()
+    {
+        string file = Path.Combine(System.AppContext.BaseDirectory, "Resources", "gameData.json");
+        string json = File.ReadAllText(file);
+        File.WriteAllText(file, json.Replace("\"menu\"", "\"unused\""));
+        try
+        {
+            Run("tap bt_play", "wait 1.5", "tap menu/Back", "wait 4");
+        }
+        finally
+        {
+            File.WriteAllText(file, json);
+        }
+        Assert.True(Find("home/bt_play"));
     }
 
     [Fact]
