@@ -73,8 +73,8 @@ public class ClipSon : BGBehaviour
     public void playVoice(object sonname)
     {
         if (sonname is string[])
-            sonname = ClipSon.randomSound(sonname as string[])as String;
-        setUnitySound("sounds/voices/", string.Concat("" as String, sonname));
+            sonname = ClipSon.randomSound(sonname as string[]);
+        setUnitySound("sounds/voices/", "" + sonname);
     }
     public void playSFX(string sonname)
     {
@@ -87,28 +87,28 @@ public class ClipSon : BGBehaviour
         AudioClip myClip = null;
         // Outside the default language, a subfolder named after the language code is tried first.
         if (LocalizationManager.CurrentLanguageCode != ClipSon.defaultLang)
-            myClip = (Resources.Load(path + LocalizationManager.CurrentLanguageCode + "/" + sonname, typeof(AudioClip)) as AudioClip);
+            myClip = Resources.Load(path + LocalizationManager.CurrentLanguageCode + "/" + sonname, typeof(AudioClip)) as AudioClip;
         if (myClip == null)
         {
             // The plain path is a fallback for sound effects only; a voice missing in the current
             // language counts as missing.
             if (path.IndexOf("voices") == -1 || path.IndexOf("voices") != -1 && LocalizationManager.CurrentLanguageCode == ClipSon.defaultLang)
-                myClip = (Resources.Load(path + sonname, typeof(AudioClip)) as AudioClip);
+                myClip = Resources.Load(path + sonname, typeof(AudioClip)) as AudioClip;
         }
         name = sonname;
         if (myClip == null)
         {
-            this.traceDebug(new object[] { ("<color=#ff00ff>son manquant : " + path + sonname + " (" + LocalizationManager.CurrentLanguageCode + ")</color>") });
+            traceDebug("<color=#ff00ff>son manquant : " + path + sonname + " (" + LocalizationManager.CurrentLanguageCode + ")</color>");
 
             // The end callback still fires, but after the frame, so a callback assigned after
             // create returns is called.
             StartCoroutine(delayedSoundComplete());
             return;
         }
-        this.traceDebug(new object[] { "joue son : " + path + sonname + " (" + LocalizationManager.CurrentLanguageCode + ")" });
+        traceDebug("joue son : " + path + sonname + " (" + LocalizationManager.CurrentLanguageCode + ")");
 
         gameObject.AddComponent<AudioSource>();
-        gameObject.GetComponent<AudioSource>().clip = myClip as AudioClip;
+        gameObject.GetComponent<AudioSource>().clip = myClip;
         // Effective volume is own volume times the global one, e.g. 0.5 × 0.8 = 0.4; Update
         // reapplies it each frame so mute reaches playing clips.
         gameObject.GetComponent<AudioSource>().volume = volume * ClipSon.globalVolume;
@@ -126,8 +126,7 @@ public class ClipSon : BGBehaviour
 
     public static void killVoix(bool fade = true)
     {
-        Type t = typeof(ClipSon);
-        foreach (ClipSon so in GameObject.FindObjectsOfType(t) as ClipSon[])
+        foreach (ClipSon so in GameObject.FindObjectsOfType(typeof(ClipSon)) as ClipSon[])
         {
             if (so.typeSon == "voix")
                 so.kill(fade, true);
@@ -136,8 +135,7 @@ public class ClipSon : BGBehaviour
 
     public static void KillAmbiance(bool fade = true)
     {
-        Type t = typeof(ClipSon);
-        foreach (ClipSon so in GameObject.FindObjectsOfType(t)as ClipSon[])
+        foreach (ClipSon so in GameObject.FindObjectsOfType(typeof(ClipSon)) as ClipSon[])
         {
             if (so.typeSon == "ambiance")
                 so.kill(fade);
@@ -146,8 +144,7 @@ public class ClipSon : BGBehaviour
 
     public static void killSFX(bool fade = true)
     {
-        Type t = typeof(ClipSon);
-        foreach (ClipSon so in GameObject.FindObjectsOfType(t)as ClipSon[])
+        foreach (ClipSon so in GameObject.FindObjectsOfType(typeof(ClipSon)) as ClipSon[])
         {
             if (so.typeSon == "sfx")
                 so.kill(fade);
