@@ -23,7 +23,7 @@ public class BGBehaviour : MonoBehaviour
 			if (i != s.Length - 1)
 				output += " ";
 		}
-		Debug.Log (string.Empty+output);
+		Debug.Log (output);
 	}
 
 	public void traceDebug(params object[] s){
@@ -34,7 +34,7 @@ public class BGBehaviour : MonoBehaviour
 				output += " ";
 		}
 
-		Debug.Log (string.Empty+output);
+		Debug.Log (output);
 
 		if(DebugConsole.instance)
 			DebugConsole.instance.addLine (output);
@@ -102,7 +102,7 @@ public class BGBehaviour : MonoBehaviour
 			pos = cam.ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y, -cam.transform.position.z - 0.1f));
 		}
 
-		GameObject g = Instantiate (Resources.Load<GameObject> ("Pouf")) as GameObject;
+		GameObject g = Instantiate (Resources.Load<GameObject> ("Pouf"));
 
 		if (!g)
 			return;

@@ -12,7 +12,7 @@ public class GameMenu : SceneBase
 
     void Awake()
     {
-        transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(270 / (1.3333334f * ((float)Screen.height / (float)Screen.width)), 324);
+        transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(270 / (1.3333334f * ((float)Screen.height / Screen.width)), 324);
         gameButton = Resources.Load<GameObject>("gameButton");
         gameData = JSONObject.Create(Resources.Load<TextAsset>("gameData").text);
 

@@ -159,7 +159,7 @@ public class Puzzle : SceneBase
 			// ordonnedPieces. Each pass therefore removes one child, and the next original piece
 			// becomes child 0.
 			Image mask = ordonnedPieces.transform.GetChild(0).GetComponent<Image>();
-			GameObject highlight = Instantiate(mask.gameObject, mask.transform.parent) as GameObject;
+			GameObject highlight = Instantiate(mask.gameObject, mask.transform.parent);
 			highlight.GetComponent<Image>().enabled = true;
 			mask.gameObject.GetComponent<Image>().enabled = false;
 			if (highlight.GetComponent<SoftMask>())
@@ -175,7 +175,7 @@ public class Puzzle : SceneBase
 			// The mask and its colour copy now move with the dragged piece.
 			mask.transform.SetParent(highlight.transform);
 			DestinationProperties.CreateComponent(highlight.gameObject, null);
-			GameObject color = Instantiate(puzzleColor as GameObject) as GameObject;
+			GameObject color = Instantiate(puzzleColor);
 			color.SetActive(true);
 			color.transform.position = puzzleColor.transform.position;
 			color.transform.SetParent(mask.transform);
@@ -238,7 +238,7 @@ public class Puzzle : SceneBase
 		float distance = (dp.initialPosition - (piece as GameObject).transform.localPosition).magnitude;
 		// A piece snaps only within 100 local units of its solved spot. Otherwise it stays where
 		// it was dropped and gets back only its scattered rotation.
-		if (distance < (100))
+		if (distance < 100)
 		{
 			ClipSon.create("commun_clic");
 			(piece as GameObject).transform.localPosition = dp.initialPosition;
