@@ -85,16 +85,16 @@ public class ClipSonArray
             else if(csList[index].IndexOf("$fx")!= -1)
             {
                 string sonfx = csList[index].Replace("$fx", string.Empty);
-                ClipSon cs1 = ClipSon.create( sonfx, "sfx");
-                cs1.finSon = playSound;
+                ClipSon cs = ClipSon.create( sonfx, "sfx");
+                cs.finSon = playSound;
                 index++;
             
             }
             else
             {
 
-                 ClipSon cs2 = ClipSon.create(csList[index], "voix");
-                cs2.finSon = playSound;
+                 ClipSon cs = ClipSon.create(csList[index], "voix");
+                cs.finSon = playSound;
                 index++;
             }
         }

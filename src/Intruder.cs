@@ -20,7 +20,7 @@ public class Intruder : SceneBase {
 		  "intruders_instruction"
     };
 
-		ClipSonArray cs = ClipSonArray.create(new List<string> {
+		ClipSonArray.create(new List<string> {
 		  "intruders_title",
       "delay1",
       "intruders_instruction"

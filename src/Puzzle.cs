@@ -117,7 +117,7 @@ public class Puzzle : SceneBase
 		boutons.gameObject.SetActive(false);
 		StartCoroutine(initPuzzle(difficulty));
 		instruction = new List<string>{"puzzle_instruction"};
-		ClipSonArray csa = ClipSonArray.create(new List<string>{
+		ClipSonArray.create(new List<string>{
 			"delay1",
 			"puzzle_instruction"});
 	}
