@@ -42,8 +42,8 @@ public class PGate : SceneBase
 		}).delay = 0.4f;
 		for (int i = 0; i < 10; i++)
 		{
-			GameObject tem = operation.transform.Find("bt" + i).gameObject;
-			SimpleUiButton.CreateComponent(tem, i, Selectable.Transition.ColorTint).onClick = clicNumber;
+			GameObject bt = operation.transform.Find("bt" + i).gameObject;
+			SimpleUiButton.CreateComponent(bt, i, Selectable.Transition.ColorTint).onClick = clicNumber;
 		}
 		int d1 = intEntre1et(4) + 5;
 		int d2 = intEntre1et(4) + 5;
